@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class RotateOverTime : MonoBehaviour
+{
+    [SerializeField] private bool rotateAboutX = false;
+    [SerializeField] private bool rotateAboutY = false;
+    [SerializeField] private bool rotateAboutZ = false;
+    [Tooltip("The amount to mulitply Time.DeltaTime by to get rotation")]
+    [SerializeField] private float rotationMultiplier = 50;
+    [SerializeField] private float minRotation = -180;
+    [SerializeField] private float maxRotation = 50;
+    
+
+    private void Update()
+    {
+            // eulerAngles reads back as 0 to 360, so with the default range of -180 to 50 an angle
+            // above 50 is clamped to 50. Each enabled axis gains rotationMultiplier degrees per
+            // second, e.g. 50 * 0.02 s = 1 degree per frame.
+            transform.eulerAngles = new Vector3(rotateAboutX ? Mathf.Clamp(transform.eulerAngles.x + Time.deltaTime * rotationMultiplier, minRotation, maxRotation) : transform.eulerAngles.x, 
+                                            rotateAboutY ? Mathf.Clamp(transform.eulerAngles.y + Time.deltaTime * rotationMultiplier, minRotation, maxRotation) : transform.eulerAngles.y, 
+                                            rotateAboutZ ? Mathf.Clamp(transform.eulerAngles.z + Time.deltaTime * rotationMultiplier, minRotation, maxRotation) : transform.eulerAngles.z);
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+using Xunit;
+
+// The scene, PlayerPrefs and the scripts' static events are shared, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts on an empty scene with no saved data.</summary>
+public abstract class Scene
+{
+    protected Scene()
+    {
+        Host.Clear();
+        PlayerPrefs.DeleteAll();
+    }
+
+    protected static void Frames(int count, float deltaTime = 0.1f)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Host.Frame(deltaTime);
+        }
+    }
+
+    /// <summary>An inactive object, so that its fields can be set before Awake and OnEnable run.</summary>
+    protected static GameObject Inactive(string name)
+    {
+        GameObject gameObject = new GameObject(name);
+        gameObject.SetActive(false);
+        return gameObject;
+    }
+}

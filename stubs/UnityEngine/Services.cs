@@ -17,25 +17,13 @@ namespace UnityEngine
         private static bool down;
         private static bool up;
 
-        public static Vector3 mousePosition
-        {
-            get { return position; }
-        }
+        public static Vector3 mousePosition => position;
 
-        public static bool GetMouseButtonDown(int button)
-        {
-            return button == 0 && down;
-        }
+        public static bool GetMouseButtonDown(int button) => button == 0 && down;
 
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && pressed;
-        }
+        public static bool GetMouseButton(int button) => button == 0 && pressed;
 
-        public static bool GetMouseButtonUp(int button)
-        {
-            return button == 0 && up;
-        }
+        public static bool GetMouseButtonUp(int button) => button == 0 && up;
 
         internal static void NextFrame()
         {
@@ -70,10 +58,7 @@ namespace UnityEngine
             }
         }
 
-        private float HalfWidth
-        {
-            get { return orthographicSize * pixelWidth / pixelHeight; }
-        }
+        private float HalfWidth => orthographicSize * pixelWidth / pixelHeight;
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
@@ -167,15 +152,9 @@ namespace UnityEngine
             }
         }
 
-        public static string ToJson(object obj)
-        {
-            return JsonSerializer.Serialize(obj, obj.GetType(), options);
-        }
+        public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
 
-        public static T FromJson<T>(string json)
-        {
-            return JsonSerializer.Deserialize<T>(json, options);
-        }
+        public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
     }
 
     public static class Resources
@@ -190,10 +169,7 @@ namespace UnityEngine
     public static class Application
     {
         /// <summary>No browser is here: the URL is printed.</summary>
-        public static void OpenURL(string url)
-        {
-            System.Console.WriteLine("OpenURL: " + url);
-        }
+        public static void OpenURL(string url) => System.Console.WriteLine("OpenURL: " + url);
     }
 
     public class Sprite : Object
@@ -216,20 +192,11 @@ namespace UnityEngine
             set { System.Array.Resize(ref positions, value); }
         }
 
-        public void SetPosition(int index, Vector3 position)
-        {
-            positions[index] = position;
-        }
+        public void SetPosition(int index, Vector3 position) => positions[index] = position;
 
-        public void SetPositions(Vector3[] newPositions)
-        {
-            System.Array.Copy(newPositions, positions, System.Math.Min(newPositions.Length, positions.Length));
-        }
+        public void SetPositions(Vector3[] newPositions) => System.Array.Copy(newPositions, positions, System.Math.Min(newPositions.Length, positions.Length));
 
-        public Vector3 GetPosition(int index)
-        {
-            return positions[index];
-        }
+        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class RectTransform : Transform
@@ -246,15 +213,9 @@ namespace UnityEngine.Events
     {
         [SerializeField] private List<UnityAction> listeners = new List<UnityAction>();
 
-        public void AddListener(UnityAction call)
-        {
-            listeners.Add(call);
-        }
+        public void AddListener(UnityAction call) => listeners.Add(call);
 
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
-        }
+        public void RemoveListener(UnityAction call) => listeners.Remove(call);
 
         public void Invoke()
         {

@@ -6,6 +6,16 @@ public class FollowTouchPoint : MonoBehaviour
     [SerializeField] private GameObject objectToMove;
     [SerializeField] private UnityEvent onFirstTouch;
 
+    private void OnEnable()
+    {
+        InputManager.OnInitialHit += ActivateObject;
+    }
+
+    private void OnDisable()
+    {
+        InputManager.OnInitialHit -= ActivateObject;
+    }
+
     private void Update()
     {
         if (objectToMove.activeInHierarchy)

@@ -28,4 +28,16 @@ public abstract class Scene
         gameObject.SetActive(false);
         return gameObject;
     }
+
+    /// <summary>Presses at the first screen point, moves through the others and lets go at the last.</summary>
+    protected static void Drag(params Vector2[] points)
+    {
+        foreach (Vector2 point in points)
+        {
+            Host.Touch(point, true);
+            Frames(3);
+        }
+        Host.Touch(points[points.Length - 1], false);
+        Frames(3);
+    }
 }

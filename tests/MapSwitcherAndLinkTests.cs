@@ -112,11 +112,7 @@ public class MapSwitcherAndLinkTests : Scene
     [Fact]
     public void LinkGoesToOpenUrl()
     {
-        System.IO.TextWriter console = System.Console.Out;
-        System.IO.StringWriter output = new System.IO.StringWriter();
-        System.Console.SetOut(output);
-        new GameObject("Link").AddComponent<LinkOpener>().OpenLink("https://example.org/game");
-        System.Console.SetOut(console);
-        Assert.Equal("OpenURL: https://example.org/game", output.ToString().Trim());
+        LinkOpener link = new GameObject("Link").AddComponent<LinkOpener>();
+        Assert.Equal("OpenURL: https://example.org/game", Printed(() => link.OpenLink("https://example.org/game")));
     }
 }

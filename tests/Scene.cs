@@ -40,4 +40,15 @@ public abstract class Scene
         Host.Touch(points[points.Length - 1], false);
         Frames(3);
     }
+
+    /// <summary>What the action prints.</summary>
+    protected static string Printed(System.Action action)
+    {
+        System.IO.TextWriter console = System.Console.Out;
+        System.IO.StringWriter output = new System.IO.StringWriter();
+        System.Console.SetOut(output);
+        action();
+        System.Console.SetOut(console);
+        return output.ToString().Trim();
+    }
 }

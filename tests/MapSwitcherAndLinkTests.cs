@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
 public class MapSwitcherAndLinkTests : Scene
 {
-    private readonly List<string> raised = new List<string>();
-
     private LinkedGridPoint MapPoint(string name, Vector3 position)
     {
         GameObject pointObject = new GameObject(name);
@@ -89,10 +86,7 @@ public class MapSwitcherAndLinkTests : Scene
         Host.Set(switcher, "gameObjects", new List<GameObject>(objects));
         Host.Set(switcher, "defaultObject", targets[0]);
         Host.Set(switcher, "currentActiveImage", image);
-        int switched = 0;
-        UnityEvent onNewActive = new UnityEvent();
-        onNewActive.AddListener(() => switched++);
-        Host.Set(switcher, "onNewActiveUnityEvent", onNewActive);
+        Host.Set(switcher, "onNewActiveUnityEvent", Record("switched"));
         switcherObject.SetActive(true);
         Frames(1);
         Assert.Equal(new[] { true, false, false }, System.Array.ConvertAll(objects, o => o.activeSelf));
@@ -101,12 +95,12 @@ public class MapSwitcherAndLinkTests : Scene
         switcher.ActivateTarget();
         Assert.Equal(new[] { false, false, true }, System.Array.ConvertAll(objects, o => o.activeSelf));
         Assert.Equal("C", image.sprite.name);
-        Assert.Equal(1, switched);
+        Assert.Single(raised);
 
         switcher.NullTarget();
         switcher.ActivateTarget();
         Assert.Equal(new[] { false, false, true }, System.Array.ConvertAll(objects, o => o.activeSelf));
-        Assert.Equal(1, switched);
+        Assert.Single(raised);
     }
 
     [Fact]

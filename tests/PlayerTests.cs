@@ -1,19 +1,8 @@
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
 
 public class PlayerTests : Scene
 {
-    private readonly List<string> raised = new List<string>();
-
-    private UnityEvent Record(string name)
-    {
-        UnityEvent unityEvent = new UnityEvent();
-        unityEvent.AddListener(() => raised.Add(name));
-        return unityEvent;
-    }
-
     /// <summary>A player with a body and colliders on itself and a child; other parts go on before it wakes.</summary>
     private PlayerDeath BuildPlayer(params System.Type[] parts)
     {

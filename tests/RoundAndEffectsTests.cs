@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Tilemaps;
@@ -6,15 +5,6 @@ using Xunit;
 
 public class RoundAndEffectsTests : Scene
 {
-    private readonly List<string> raised = new List<string>();
-
-    private UnityEvent Record(string name)
-    {
-        UnityEvent unityEvent = new UnityEvent();
-        unityEvent.AddListener(() => raised.Add(name));
-        return unityEvent;
-    }
-
     [Fact]
     public void RoundCountsTheDirtDestroyedAfterTheDelay()
     {

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using Xunit;
 
 // The scene, PlayerPrefs and the scripts' static events are shared, so tests run one at a time.
@@ -7,6 +9,9 @@ using Xunit;
 /// <summary>Each test starts on an empty scene with no saved data.</summary>
 public abstract class Scene
 {
+    /// <summary>What the recorded events raised, in order.</summary>
+    protected readonly List<string> raised = new List<string>();
+
     protected Scene()
     {
         Host.Clear();
@@ -50,5 +55,13 @@ public abstract class Scene
         action();
         System.Console.SetOut(console);
         return output.ToString().Trim();
+    }
+
+    /// <summary>An inspector event that records its name when raised.</summary>
+    protected UnityEvent Record(string name)
+    {
+        UnityEvent unityEvent = new UnityEvent();
+        unityEvent.AddListener(() => raised.Add(name));
+        return unityEvent;
     }
 }

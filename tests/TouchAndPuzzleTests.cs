@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
 
 public class TouchAndPuzzleTests : Scene
@@ -10,7 +9,6 @@ public class TouchAndPuzzleTests : Scene
     {
         Program.BuildCamera();
         new GameObject("Input").AddComponent<InputManager>();
-        List<string> raised = new List<string>();
         InputManager.Hit initialHit = () => raised.Add("hit");
         InputManager.Hit dragRelease = () => raised.Add("drag");
         InputManager.Hit lastRelease = () => raised.Add("release");
@@ -41,9 +39,7 @@ public class TouchAndPuzzleTests : Scene
     {
         GameObject prefab = Host.Prefab(new GameObject("Point"));
         GameObject marker = new GameObject("Marker");
-        int created = 0;
-        GridPoint special = new GridPoint { ColNum = 1, RowNum = 2, ObjectToSnapToThisPosition = marker, OnPointCreate = new UnityEvent() };
-        special.OnPointCreate.AddListener(() => created++);
+        GridPoint special = new GridPoint { ColNum = 1, RowNum = 2, ObjectToSnapToThisPosition = marker, OnPointCreate = Record("created") };
         GameObject grid = Inactive("Grid");
         grid.transform.position = new Vector3(1, 1, 0);
         GridCreator creator = grid.AddComponent<GridCreator>();
@@ -57,7 +53,7 @@ public class TouchAndPuzzleTests : Scene
         Transform[] points = grid.GetComponentsInChildren<Transform>()[1..];
         Vector2[] expected = { new Vector2(1, 1), new Vector2(1, 0), new Vector2(1, -1), new Vector2(3, 1), new Vector2(3, 0), new Vector2(3, -1) };
         Assert.Equal(expected, System.Array.ConvertAll(points, point => (Vector2)point.position));
-        Assert.Equal(1, created);
+        Assert.Equal(new[] { "created" }, raised);
         Assert.Equal(new Vector2(3, -1), (Vector2)marker.transform.position);
     }
 
@@ -109,19 +105,16 @@ public class TouchAndPuzzleTests : Scene
         new GameObject("Input").AddComponent<InputManager>();
         GameObject follower = new GameObject("Follower");
         follower.SetActive(false);
-        int touched = 0;
         GameObject host = Inactive("FollowTouch");
         FollowTouchPoint followTouch = host.AddComponent<FollowTouchPoint>();
         Host.Set(followTouch, "objectToMove", follower);
         host.SetActive(true);
-        UnityEvent onFirstTouch = new UnityEvent();
-        onFirstTouch.AddListener(() => touched++);
-        Host.Set(followTouch, "onFirstTouch", onFirstTouch);
+        Host.Set(followTouch, "onFirstTouch", Record("first touch"));
 
         Host.Touch(new Vector2(5, 5), true);
         Frames(2);
         Assert.True(follower.activeSelf);
-        Assert.Equal(1, touched);
+        Assert.Equal(new[] { "first touch" }, raised);
         Host.Touch(new Vector2(7, 3), true);
         Frames(2);
         Assert.Equal(new Vector2(7, 3), (Vector2)follower.transform.position);

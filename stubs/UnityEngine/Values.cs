@@ -39,19 +39,18 @@ public struct Vector2
         return a + (b - a) * t;
     }
 
-    public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-    public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-    public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-    public static Vector2 operator *(float d, Vector2 a) { return a * d; }
-    public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-    public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).magnitude < 1e-5f; }
-    public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
-    public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-    public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+    public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
+    public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
+    public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
+    public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
+    public static bool operator ==(Vector2 a, Vector2 b) => (a - b).magnitude < 1e-5f;
+    public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
+    public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
+    public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
-    public override bool Equals(object other) { return other is Vector2 && this == (Vector2)other; }
-    public override int GetHashCode() { return HashCode.Combine(x, y); }
-    public override string ToString() { return "(" + x.ToString("0.##") + ", " + y.ToString("0.##") + ")"; }
+    public override bool Equals(object other) => other is Vector2 && this == (Vector2)other;
+    public override int GetHashCode() => HashCode.Combine(x, y);
+    public override string ToString() => "(" + x.ToString("0.##") + ", " + y.ToString("0.##") + ")";
 }
 
 public struct Vector3
@@ -83,20 +82,18 @@ public struct Vector3
         }
     }
 
-    public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-    public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-    public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-    public static Vector3 operator *(float d, Vector3 a) { return a * d; }
-    public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-    public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
-    public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+    public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+    public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+    public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+    public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
+    public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
+    public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
-    internal Numerics.Vector3 ToNumerics() { return new Numerics.Vector3(x, y, z); }
-    internal static Vector3 From(Numerics.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }
+    internal Numerics.Vector3 ToNumerics() => new Numerics.Vector3(x, y, z);
+    internal static Vector3 From(Numerics.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
 
-    public override bool Equals(object other) { return other is Vector3 && this == (Vector3)other; }
-    public override int GetHashCode() { return HashCode.Combine(x, y, z); }
-    public override string ToString() { return "(" + x.ToString("0.##") + ", " + y.ToString("0.##") + ", " + z.ToString("0.##") + ")"; }
+    public override bool Equals(object other) => other is Vector3 && this == (Vector3)other;
+    public override int GetHashCode() => HashCode.Combine(x, y, z);
 }
 
 public struct Quaternion
@@ -166,8 +163,8 @@ public struct Quaternion
 
     internal static Quaternion Inverse(Quaternion q) => new Quaternion(Numerics.Quaternion.Inverse(q.value));
 
-    public static Quaternion operator *(Quaternion a, Quaternion b) { return new Quaternion(a.value * b.value); }
-    public static Vector3 operator *(Quaternion q, Vector3 v) { return Vector3.From(Numerics.Vector3.Transform(v.ToNumerics(), q.value)); }
+    public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(a.value * b.value);
+    public static Vector3 operator *(Quaternion q, Vector3 v) => Vector3.From(Numerics.Vector3.Transform(v.ToNumerics(), q.value));
 }
 
 public struct Color
@@ -192,22 +189,20 @@ public struct Color
         t = Mathf.Clamp(t, 0, 1);
         return new Color(from.r + (to.r - from.r) * t, from.g + (to.g - from.g) * t, from.b + (to.b - from.b) * t, from.a + (to.a - from.a) * t);
     }
-
-    public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
 }
 
 public static class Mathf
 {
-    public static float Abs(float f) { return Math.Abs(f); }
-    public static float Clamp(float value, float min, float max) { return Math.Max(min, Math.Min(max, value)); }
+    public static float Abs(float f) => Math.Abs(f);
+    public static float Clamp(float value, float min, float max) => Math.Max(min, Math.Min(max, value));
 }
 
 public struct LayerMask
 {
     public int value;
 
-    public static implicit operator int(LayerMask mask) { return mask.value; }
-    public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
+    public static implicit operator int(LayerMask mask) => mask.value;
+    public static implicit operator LayerMask(int value) => new LayerMask { value = value };
 
     /// <summary>The layer's index from the project's layer names (Host.Layer), -1 when unknown.</summary>
     public static int NameToLayer(string layerName)
@@ -230,7 +225,7 @@ public struct RaycastHit2D
     public Vector2 normal;
     public float distance;
 
-    public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+    public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
 }
 
 [AttributeUsage(AttributeTargets.Field)]

@@ -166,17 +166,9 @@ public class Component : Object
 
     public Transform transform => gameObject.transform;
 
-    public string tag
-    {
-        get { return gameObject.tag; }
-        set { gameObject.tag = value; }
-    }
+    public string tag => gameObject.tag;
 
-    public override string name
-    {
-        get { return gameObject.name; }
-        set { gameObject.name = value; }
-    }
+    public override string name => gameObject.name;
 
     internal override bool IsAlive() => gameObject != null && !gameObject.destroyed;
 

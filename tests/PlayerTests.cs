@@ -172,7 +172,7 @@ public class PlayerTests : Scene
         Assert.Equal(2, sprite.transform.localScale.x);
         Host.Set(flip, "rotatesToMatchSurface", true);
         Frames(20);
-        Assert.Equal(slopeNormal, (Vector2)(sprite.transform.rotation * Vector3.up));
+        Assert.Equal(slopeNormal, (Vector2)(sprite.transform.rotation * new Vector3(0, 1, 0)));
 
         GameObject piece = new GameObject("Piece");
         piece.transform.SetParent(sprite.transform);

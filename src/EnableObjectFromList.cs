@@ -89,11 +89,6 @@ public class EnableObjectFromList : MonoBehaviour
         {
             OnBeforeSwitch();
         }
-
-        if(OnBeforeSwitch != null)
-        {
-            OnBeforeSwitch();
-        }
         // The active entry updates only after the switch handlers have run.
         CurrentActive = CurrentTarget;
         currentActiveImage.sprite = CurrentActive.Sprite;

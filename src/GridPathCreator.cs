@@ -106,14 +106,14 @@ public class GridPathCreator : MonoBehaviour
         Lock();
     }
 
-    public void AddToPoints(Transform newPoint)
+    public bool AddToPoints(Transform newPoint)
     {
         Vector3 distanceBetweenPointAndNewPoint = newPoint.position - points[points.Count - 1].position;
         // Only straight moves to a neighbour are kept: same x or same y, and no farther than
         // maxDistance.
         if(distanceBetweenPointAndNewPoint.magnitude > maxDistance || (newPoint.position.x != points[points.Count - 1].position.x && newPoint.position.y != points[points.Count - 1].position.y))
         {
-            return;
+            return false;
         }
 
         // Stepping back onto a visited point trims the path there before the point is added again
@@ -124,6 +124,7 @@ public class GridPathCreator : MonoBehaviour
         }
         points.Add(newPoint);
         UpdatePath();
+        return true;
     }
 
     private void OnEnable()

@@ -83,8 +83,11 @@ public class GridPathManager : MonoBehaviour
             // ends the drag.
             if (goalPoint.GetComponent<GridPathCreator>() != currentPathCreator && goalPoint.CompareTag(currentPathCreator.tag))
             {
-                currentPathCreator.Unlock(goalPoint.GetComponent<GridPathCreator>());
-                currentPathCreator.AddToPoints(gridPoint);
+                // The pair is joined only when the end point is a step the path takes.
+                if (currentPathCreator.AddToPoints(gridPoint))
+                {
+                    currentPathCreator.Unlock(goalPoint.GetComponent<GridPathCreator>());
+                }
                 currentPathCreator = null;
             }
             else if (goalPoint.GetComponent<GridPathCreator>() != currentPathCreator && !goalPoint.CompareTag(currentPathCreator.tag))

@@ -13,18 +13,21 @@ public class LerpToPoint : MonoBehaviour
     private Transform target;
     private Coroutine moveCo;
 
+    public bool IsMoving
+    {
+        get
+        {
+            return moveCo != null;
+        }
+    }
+
     /// <summary>
-    /// Ignored while moving. Otherwise it tells the previous LinkedGridPoint that it was left,
-    /// before switching to the new target.
+    /// Ignored while moving. MoveToGridPoint raises the left event of the point it leaves.
     /// </summary>
     public void SetTarget(Transform newTarget)
     {
         if (moveCo == null)
         {
-            if (target && target.GetComponent<LinkedGridPoint>())
-            {
-                target.GetComponent<LinkedGridPoint>().OnPointLeftUnityEvent.Invoke();
-            }
             target = newTarget;
         }
     }

@@ -91,6 +91,11 @@ public class MoveToGridPoint : MonoBehaviour
 
     private void SetCurrentPointAndMove(LinkedGridPoint point)
     {
+        // A swipe while the marker is still moving is ignored, as the mover ignores a new target.
+        if (lerpToPoint.IsMoving)
+        {
+            return;
+        }
         // The old point gets its left event before the current point changes.
         CurrentGridPoint.OnPointLeftUnityEvent.Invoke();
         CurrentGridPoint = point;

@@ -13,11 +13,11 @@ public class RotateOverTime : MonoBehaviour
 
     private void Update()
     {
-            // eulerAngles reads back as 0 to 360, so with the default range of -180 to 50 an angle
-            // above 50 is clamped to 50. Each enabled axis gains rotationMultiplier degrees per
-            // second, e.g. 50 * 0.02 s = 1 degree per frame.
-            transform.eulerAngles = new Vector3(rotateAboutX ? Mathf.Clamp(transform.eulerAngles.x + Time.deltaTime * rotationMultiplier, minRotation, maxRotation) : transform.eulerAngles.x, 
-                                            rotateAboutY ? Mathf.Clamp(transform.eulerAngles.y + Time.deltaTime * rotationMultiplier, minRotation, maxRotation) : transform.eulerAngles.y, 
-                                            rotateAboutZ ? Mathf.Clamp(transform.eulerAngles.z + Time.deltaTime * rotationMultiplier, minRotation, maxRotation) : transform.eulerAngles.z);
+            // eulerAngles reads back as 0 to 360, so it is taken as -180 to 180 before the clamp.
+            // Each enabled axis gains rotationMultiplier degrees per second, e.g. 50 * 0.02 s =
+            // 1 degree per frame.
+            transform.eulerAngles = new Vector3(rotateAboutX ? Mathf.Clamp(Mathf.DeltaAngle(0, transform.eulerAngles.x) + Time.deltaTime * rotationMultiplier, minRotation, maxRotation) : transform.eulerAngles.x, 
+                                            rotateAboutY ? Mathf.Clamp(Mathf.DeltaAngle(0, transform.eulerAngles.y) + Time.deltaTime * rotationMultiplier, minRotation, maxRotation) : transform.eulerAngles.y, 
+                                            rotateAboutZ ? Mathf.Clamp(Mathf.DeltaAngle(0, transform.eulerAngles.z) + Time.deltaTime * rotationMultiplier, minRotation, maxRotation) : transform.eulerAngles.z);
     }
 }

@@ -25,6 +25,7 @@ public class MapSwitcherAndLinkTests : Scene
         park.rightPoint = MapPoint("East", new Vector3(6, 2, 0));
         park.topPoint = MapPoint("North", new Vector3(2, 6, 0));
         park.topPoint.isAvailable = false;
+        park.rightPoint.leftPoint = park;
         GameObject marker = Inactive("Marker");
         LerpToPoint lerp = marker.AddComponent<LerpToPoint>();
         Host.Set(lerp, "transformToMove", marker.transform);
@@ -57,7 +58,9 @@ public class MapSwitcherAndLinkTests : Scene
         Assert.Empty(raised);
 
         Swipe(new Vector2(5, 5), new Vector2(9, 5));
-        Frames(4);
+        // A swipe back while the marker is still moving is ignored.
+        Swipe(new Vector2(5, 5), new Vector2(1, 5));
+        Frames(1);
         Assert.Equal(4, marker.position.x, 3);
         Frames(6);
         Assert.Equal(new Vector2(6, 2), (Vector2)marker.position);
@@ -91,16 +94,19 @@ public class MapSwitcherAndLinkTests : Scene
         Frames(1);
         Assert.Equal(new[] { true, false, false }, System.Array.ConvertAll(objects, o => o.activeSelf));
 
+        EnableObjectFromList.Switch beforeSwitch = () => raised.Add("before switch");
+        EnableObjectFromList.OnBeforeSwitch += beforeSwitch;
         targets[2].SetListTarget();
         switcher.ActivateTarget();
+        EnableObjectFromList.OnBeforeSwitch -= beforeSwitch;
         Assert.Equal(new[] { false, false, true }, System.Array.ConvertAll(objects, o => o.activeSelf));
         Assert.Equal("C", image.sprite.name);
-        Assert.Single(raised);
+        Assert.Equal(new[] { "before switch", "switched" }, raised);
 
         switcher.NullTarget();
         switcher.ActivateTarget();
         Assert.Equal(new[] { false, false, true }, System.Array.ConvertAll(objects, o => o.activeSelf));
-        Assert.Single(raised);
+        Assert.Equal(2, raised.Count);
     }
 
     [Fact]

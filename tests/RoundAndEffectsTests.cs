@@ -142,6 +142,9 @@ public class RoundAndEffectsTests : Scene
         GameObject spinner = Inactive("Spinner");
         Host.Set(spinner.AddComponent<RotateOverTime>(), "rotateAboutZ", true);
         spinner.SetActive(true);
+        GameObject tilted = new GameObject("Tilted");
+        tilted.transform.eulerAngles = new Vector3(0, 0, -10);
+        Host.Set(tilted.AddComponent<RotateOverTime>(), "rotateAboutZ", true);
         GameObject nodeObject = new GameObject("Node");
         nodeObject.transform.SetParent(spinner.transform);
         TransformNode node = nodeObject.AddComponent<TransformNode>();
@@ -149,6 +152,7 @@ public class RoundAndEffectsTests : Scene
         Host.Set(node, "onNoLongerFocused", Record("unfocused"));
         Frames(1);
         Assert.Equal(5, spinner.transform.eulerAngles.z, 3);
+        Assert.Equal(355, tilted.transform.eulerAngles.z, 3);
         Frames(12);
         Assert.Equal(50, spinner.transform.eulerAngles.z, 3);
         Assert.Equal(0, nodeObject.transform.eulerAngles.z, 3);

@@ -76,6 +76,10 @@ public class TouchAndPuzzleTests : Scene
     public void PathJoinsSameTagAndACrossingPathClearsIt()
     {
         List<LineRenderer> ends = Program.BuildScene();
+        // Reaching the end point from a point that is no neighbour of it joins nothing.
+        Drag(new Vector2(0, 4), new Vector2(0, 2), new Vector2(4, 4));
+        Assert.False(IsUnlocked(ends[0]) || IsUnlocked(ends[1]));
+
         Drag(new Vector2(0, 4), new Vector2(2, 4), new Vector2(4, 4));
         Assert.True(IsUnlocked(ends[0]) && IsUnlocked(ends[1]));
         Assert.Equal(new[] { new Vector2(0, 4), new Vector2(2, 4), new Vector2(4, 4) }, Path(ends[0]));

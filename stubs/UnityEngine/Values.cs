@@ -194,6 +194,7 @@ public static class Mathf
 {
     public static float Abs(float f) => Math.Abs(f);
     public static float Clamp(float value, float min, float max) => Math.Max(min, Math.Min(max, value));
+    public static float DeltaAngle(float current, float target) => (float)Math.IEEERemainder(target - current, 360);
 }
 
 public struct LayerMask

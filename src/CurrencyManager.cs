@@ -21,7 +21,7 @@ public class CurrencyManager : MonoBehaviour
     public void AddCurrency(int amount)
     {
         // Missing key reads as 0, so the first award starts the count from nothing.
-        int _coinCount = PlayerPrefs.GetInt("Currency", 0);
-        PlayerPrefs.SetInt("Currency", _coinCount + amount);
+        int coinCount = PlayerPrefs.GetInt("Currency", 0);
+        PlayerPrefs.SetInt("Currency", coinCount + amount);
     }
 }

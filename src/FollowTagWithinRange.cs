@@ -111,10 +111,10 @@ public class FollowTagWithinRange : MonoBehaviour
         }
         else
         {
-            Vector2 directionToTask = (objectToFollow.position - transform.position).normalized;
+            Vector2 directionToTarget = (objectToFollow.position - transform.position).normalized;
             // Eased steering: with damping 0.2 and 0.02 s frames, it turns a tenth of the way
             // toward the target each frame.
-            currentDirection = Vector2.Lerp(currentDirection, directionToTask, Time.deltaTime / damping);
+            currentDirection = Vector2.Lerp(currentDirection, directionToTarget, Time.deltaTime / damping);
 
             rigidB.velocity = currentDirection.normalized * followSpeed;
 

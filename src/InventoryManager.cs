@@ -14,7 +14,7 @@ public class InventoryManager : MonoBehaviour
 
     public Inventory Inventory = new Inventory();
     private string inventoryString = "Inventory";
-    private GameObject InventoryIcon;
+    private GameObject inventoryIconPrefab;
 
     public void AddToInventory(Item newItem)
     {
@@ -37,7 +37,7 @@ public class InventoryManager : MonoBehaviour
 
     public void AddToGroup(InventoryItemInfo newItem)
     {
-        GameObject icon = Instantiate(InventoryIcon, iconLayoutGroup.transform);
+        GameObject icon = Instantiate(inventoryIconPrefab, iconLayoutGroup.transform);
         InventoryIcon ic = icon.GetComponent<InventoryIcon>();
         newItem.icon = ic;
         ic.SetIconImage(Resources.Load<Sprite>("Inventory/" + newItem.itemSpriteName));
@@ -60,11 +60,11 @@ public class InventoryManager : MonoBehaviour
 
     public InventoryItemInfo GetItemInfo(Item item)
     {
-        foreach (var items in Inventory.Items)
+        foreach (var itemInfo in Inventory.Items)
         {
-            if (items.itemName == item.itemName)
+            if (itemInfo.itemName == item.itemName)
             {
-                return items;
+                return itemInfo;
             }
         }
         return null;
@@ -72,9 +72,9 @@ public class InventoryManager : MonoBehaviour
 
     public bool HasItemInInventory(Item item)
     {
-        foreach (var items in Inventory.Items)
+        foreach (var itemInfo in Inventory.Items)
         {
-            if (items.itemName == item.itemName)
+            if (itemInfo.itemName == item.itemName)
             {
                 return true;
             }
@@ -84,18 +84,18 @@ public class InventoryManager : MonoBehaviour
 
     public void RemoveFromInventory(Item item)
     {
-        foreach (var items in Inventory.Items)
+        foreach (var itemInfo in Inventory.Items)
         {
-            if (items.itemName == item.itemName)
+            if (itemInfo.itemName == item.itemName)
             {
-                items.DecrementAmount();
+                itemInfo.DecrementAmount();
                 // An entry and its icon are removed only when the amount reaches zero. The break
                 // leaves the foreach right after the list is changed, before it would iterate
                 // again.
-                if (items.itemAmount == 0)
+                if (itemInfo.itemAmount == 0)
                 {
-                    RemoveFromGroup(items);
-                    Inventory.Items.Remove(items);
+                    RemoveFromGroup(itemInfo);
+                    Inventory.Items.Remove(itemInfo);
                     break;
                 }
             }
@@ -116,7 +116,7 @@ public class InventoryManager : MonoBehaviour
     private void RetrieveInventory()
     {
         // The icon prefab has to be loaded before saved entries are turned into icons below.
-        InventoryIcon = Resources.Load<GameObject>("Inventory/Icon");
+        inventoryIconPrefab = Resources.Load<GameObject>("Inventory/Icon");
 
         string json = PlayerPrefs.GetString(inventoryString, string.Empty);
         // With nothing saved, the empty inventory from the field initializer is kept.

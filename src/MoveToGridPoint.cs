@@ -109,7 +109,7 @@ public class MoveToGridPoint : MonoBehaviour
     }
 
 
-    private void SetCurrePoint(LinkedGridPoint newPoint)
+    private void SetCurrentPoint(LinkedGridPoint newPoint)
     {
         CurrentGridPoint = newPoint;
     }

@@ -44,7 +44,6 @@ public class GroundDetector : MonoBehaviour
         }
         // The cast starts one unit above the detect point so ground right at the point is still
         // hit. At the default 10, it reaches 9 units below the point.
-        var hit = Physics2D.Raycast((Vector2)groundDetectPoint.position + Vector2.up, Vector2.down, groundDetectionDistance, groundLayerMask);
-        GroundHit = hit;
+        GroundHit = Physics2D.Raycast((Vector2)groundDetectPoint.position + Vector2.up, Vector2.down, groundDetectionDistance, groundLayerMask);
     }
 }

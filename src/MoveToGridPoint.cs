@@ -102,7 +102,8 @@ public class MoveToGridPoint : MonoBehaviour
         lerpToPoint.SetTarget(CurrentGridPoint.transform);
         lerpToPoint.MoveToPoint();
 
-        if (savePoint)        {
+        if (savePoint)
+        {
             // Saved as soon as the move starts, before the marker arrives.
             PlayerPrefs.SetString("LevelMapPoint", CurrentGridPoint.name);
         }

@@ -16,6 +16,6 @@ public class ScaleDownWithDistanceFromStart : MonoBehaviour
     {
         // Scale shrinks with the distance moved since enable. At scaleSpeed 1, moving 2 units
         // gives startingScale / 3.
-        transform.localScale = startingScale / (1 + ((((Vector2)transform.position - startingPosition) * scaleSpeed).magnitude));
+        transform.localScale = startingScale / (1 + (((Vector2)transform.position - startingPosition) * scaleSpeed).magnitude);
     }
 }
